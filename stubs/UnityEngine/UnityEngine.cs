@@ -215,7 +215,7 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
+        public float z, w;
         public static Quaternion identity => new Quaternion { w = 1 };
     }
 
