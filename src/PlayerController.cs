@@ -67,6 +67,8 @@ public class PlayerController : MonoBehaviour
     {
 
         //look for mobile platform or PC
+        // Cleared every frame; a held arrow key or touch button sets it again below.
+        animator.SetBool("moving", false);
         if (Input.GetKey(KeyCode.LeftArrow)) 
         {
             // Keyboard input moves the transform directly and does not touch the Rigidbody

@@ -49,6 +49,9 @@ public class JobTests
         Engine.Frame(.1f);
         Assert.Equal(-.3f, body.position.x, 4);
         Assert.True(Moving);
+        Input.keys.Clear();
+        Engine.Frame(.1f);
+        Assert.False(Moving);
     }
 
     [Fact]
