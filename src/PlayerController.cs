@@ -286,11 +286,11 @@ public class PlayerController : MonoBehaviour
     }
     IEnumerator Fat()
     {
-        // Rotation is frozen and reset again only if the player is off the ground when the 10 s
+        // Rotation is frozen and reset again only if the player is on the ground when the 10 s
         // end.
         rb.freezeRotation = false;
         yield return new WaitForSeconds(10);
-        if (!iAmInTheGround)
+        if (iAmInTheGround)
         {
             rb.freezeRotation = true;
             transform.rotation = Quaternion.identity;

@@ -69,9 +69,9 @@ public class JobTests
     }
 
     [Theory]
-    [InlineData(.5f, 1f)]
-    [InlineData(5f, 0f)]
-    public void J4_J8_FatResetsRotationOnlyOffTheGround(float checkY, float z)
+    [InlineData(.5f, 0f)]
+    [InlineData(5f, 1f)]
+    public void J4_J8_FatResetsRotationOnlyOnTheGround(float checkY, float z)
     {
         player.PowerUp("Fat");
         body.rotation = new Quaternion { z = 1, w = 0 };
