@@ -220,18 +220,18 @@ public class PlayerController : MonoBehaviour
         float time = .3f;
         // Both values go as one argument. Index 0 is 0 when starting and 1 when reverting, and
         // index 1 is the 0.3 time.
-        object[] name = new object[2]; 
-        name[0] = 0;
-        name[1] = time;
+        object[] values = new object[2]; 
+        values[0] = 0;
+        values[1] = time;
         
         // While the flag is set, another pickup starts nothing and does not extend the effect.
         if (!isUpBlocksActive)
         {
-            sky.SendMessage("changeSeconds", name);
+            sky.SendMessage("changeSeconds", values);
             isUpBlocksActive = true;
             yield return new WaitForSeconds(10);
-            name[0] = 1;
-            sky.SendMessage("changeSeconds", name);
+            values[0] = 1;
+            sky.SendMessage("changeSeconds", values);
             isUpBlocksActive = false;
         }
        
@@ -240,19 +240,19 @@ public class PlayerController : MonoBehaviour
     IEnumerator SpeedDownBlocks()
     {
         float time = .3f;
-        object[] name = new object[2]; 
-        name[0] = 1;
-        name[1] = time;
+        object[] values = new object[2]; 
+        values[0] = 1;
+        values[1] = time;
         
         // This checks the same isUpBlocksActive flag as SpeedUpBlocks, so either effect blocks the
         // other while it runs.
         if (!isUpBlocksActive)
         {
-            sky.SendMessage("changeSeconds", name);
+            sky.SendMessage("changeSeconds", values);
             isUpBlocksActive = true;
             yield return new WaitForSeconds(10);
-            name[0] = 0;
-            sky.SendMessage("changeSeconds", name);
+            values[0] = 0;
+            sky.SendMessage("changeSeconds", values);
             isUpBlocksActive = false;
         }
     }

@@ -24,15 +24,15 @@ public class SkyController : MonoBehaviour
     }
 
     // Sent by PlayerController: index 0 is 0 to take the time in index 1 off and 1 to add it back.
-    public void changeSeconds(object[] name)
+    public void changeSeconds(object[] values)
     {
-        if ((int)name[0] == 0)
+        if ((int)values[0] == 0)
         {
-            seconds -= (float)name[1];
+            seconds -= (float)values[1];
         }
         else
         {
-            seconds += (float)name[1];
+            seconds += (float)values[1];
         }
     }
 }
