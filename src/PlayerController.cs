@@ -310,7 +310,7 @@ public class PlayerController : MonoBehaviour
     public void getUmbrella()
     {
         // The umbrella spawns at the player's position, and no reference to it is kept.
-        GameObject Umbrella = Instantiate(umbrella, gameObject.transform.position, Quaternion.identity); // El parámetro transform.rotation... Se pone si tienes que cambiar la rotación de lo que vayas a instanciar.
+        Instantiate(umbrella, gameObject.transform.position, Quaternion.identity); // El parámetro transform.rotation... Se pone si tienes que cambiar la rotación de lo que vayas a instanciar.
     
     }
 
