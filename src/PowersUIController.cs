@@ -34,8 +34,8 @@ public class PowersUIController : MonoBehaviour
         bool placed = false;
         // The name must be "<text>_<number>". The number indexes sprites, and int.Parse throws if
         // it is missing or not numeric.
-        string[] namei = name.Split('_');
-        int i = int.Parse(namei[1]);
+        string[] nameParts = name.Split('_');
+        int i = int.Parse(nameParts[1]);
         Debug.Log("Name: " + name);
         Time.timeScale = 1;
 
